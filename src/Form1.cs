@@ -2841,8 +2841,9 @@ namespace ETK_Demo
 				{
 					// Entries are read at a fixed 12-byte stride: four single-byte fields at
 					// offsets 0..3, then the 8-byte RawValue at offset 4. For example, entry 3
-					// starts 36 bytes into the buffer.
-					aSmartInfo[i] = (TETKSmartInfo)Marshal.PtrToStructure((IntPtr)((int)pSmartInfo + i * 12), typeof(TETKSmartInfo));
+					// starts 36 bytes into the buffer. The address is summed in 64 bits so the
+					// pointer is not cut on a 64-bit runtime.
+					aSmartInfo[i] = (TETKSmartInfo)Marshal.PtrToStructure((IntPtr)((long)pSmartInfo + i * 12), typeof(TETKSmartInfo));
 				}
 				strlstSmart = SmartInfoToStrList(aSmartInfo);
 				Marshal.FreeCoTaskMem(pSmartInfo);
