@@ -3398,9 +3398,9 @@ namespace ETK_Demo
 				}
 				else
 				{
-					// A nonzero verify result means the image ID matches, so the dialog defaults
+					// ETK_S_OK from verify means the image ID matches, so the dialog defaults
 					// to Yes. Otherwise the warning dialog defaults to No.
-					bSucceed = ETKFlash_VerifyRomFile(ph)!=0 ?
+					bSucceed = ETKFlash_VerifyRomFile(ph)==ETK_S_OK ?
 						FlashDialog_MatchId() : FlashDialog_NotMatchId();
 					// Sectors are written only after the user confirms.
 					if (bSucceed) bSucceed=WriteToFlashRom(ph);
