@@ -13,74 +13,58 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void GpioSelectedOutputDrivesItsInputAndUnselectedOutputIgnoresClicks()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
-				{
-					CGpioButton[] ins = Ui.Get<CGpioButton[]>(form, "btnGpIn");
-					CGpioButton[] outs = Ui.Get<CGpioButton[]>(form, "btnGpOut");
-					Ui.ClickAt(ins[2], SelectStrip);
-					Ui.ClickAt(ins[3], SelectStrip);
-					Ui.ClickAt(outs[2], SelectStrip);
-					Ui.ClickAt(outs[2], LevelStrip);
-					Ui.ClickAt(outs[3], LevelStrip);
-					Assert.True(outs[2].IsHigh());
-					Assert.False(outs[3].IsHigh());
+				CGpioButton[] ins = Ui.Get<CGpioButton[]>(form, "btnGpIn");
+				CGpioButton[] outs = Ui.Get<CGpioButton[]>(form, "btnGpOut");
+				Ui.ClickAt(ins[2], SelectStrip);
+				Ui.ClickAt(ins[3], SelectStrip);
+				Ui.ClickAt(outs[2], SelectStrip);
+				Ui.ClickAt(outs[2], LevelStrip);
+				Ui.ClickAt(outs[3], LevelStrip);
+				Assert.True(outs[2].IsHigh());
+				Assert.False(outs[3].IsHigh());
 
-					Ui.Pump(700);
-					Assert.True(ins[2].IsHigh());
-					Assert.False(ins[3].IsHigh());
+				Ui.Pump(700);
+				Assert.True(ins[2].IsHigh());
+				Assert.False(ins[3].IsHigh());
 
-					Ui.Click(Ui.Find<Label>(form, "SELECT ALL"));
-					Assert.True(ins.Concat(outs).All(b => b.Selected));
-					Ui.Click(Ui.Find<Label>(form, "CANCEL ALL SELECT"));
-					Assert.True(ins.Concat(outs).All(b => !b.Selected));
-				}
-				finally
-				{
-					Ui.Close(form);
-				}
+				Ui.Click(Ui.Find<Label>(form, "SELECT ALL"));
+				Assert.True(ins.Concat(outs).All(b => b.Selected));
+				Ui.Click(Ui.Find<Label>(form, "CANCEL ALL SELECT"));
+				Assert.True(ins.Concat(outs).All(b => !b.Selected));
 			});
 		}
 
 		[Fact]
 		public void SmbusWriteThenReadGivesTheValueAndEmptyAddressIsRejected()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
-				{
-					TabPage page = Ui.Get<TabPage>(form, "tabPageSMBUS");
-					Ui.Get<TabControl>(form, "HwControlPages").SelectedTab = page;
-					Label submit = Ui.Get<Label>(form, "lblSubmit");
-					Assert.True(submit.Visible);
-					Label readWrite = Ui.All<Label>(page).Single(l => l.Size == new Size(237, 93));
-					TextBoxBase addr = Ui.Get<TextBoxBase>(form, "edtSmbusAddr");
-					TextBoxBase offset = Ui.Get<TextBoxBase>(form, "edtSmbusOffset");
-					TextBoxBase value = Ui.Get<TextBoxBase>(form, "edtSmbusValue");
+				TabPage page = Ui.Get<TabPage>(form, "tabPageSMBUS");
+				Ui.Get<TabControl>(form, "HwControlPages").SelectedTab = page;
+				Label submit = Ui.Get<Label>(form, "lblSubmit");
+				Assert.True(submit.Visible);
+				Label readWrite = Ui.All<Label>(page).Single(l => l.Size == new Size(237, 93));
+				TextBoxBase addr = Ui.Get<TextBoxBase>(form, "edtSmbusAddr");
+				TextBoxBase offset = Ui.Get<TextBoxBase>(form, "edtSmbusOffset");
+				TextBoxBase value = Ui.Get<TextBoxBase>(form, "edtSmbusValue");
 
-					Ui.Click(readWrite);
-					addr.Text = "50";
-					offset.Text = "1A";
-					value.Text = "C3";
-					Ui.Click(submit);
-					Ui.Click(readWrite);
-					value.Text = "";
-					Ui.Click(submit);
-					Assert.Equal("C3", value.Text);
+				Ui.Click(readWrite);
+				addr.Text = "50";
+				offset.Text = "1A";
+				value.Text = "C3";
+				Ui.Click(submit);
+				Ui.Click(readWrite);
+				value.Text = "";
+				Ui.Click(submit);
+				Assert.Equal("C3", value.Text);
 
-					using (Answerer dialogs = new Answerer())
-					{
-						addr.Text = "";
-						Ui.Click(submit);
-						Assert.Equal(new[] { "Data is wrong!" }, dialogs.Texts);
-					}
-				}
-				finally
+				using (Answerer dialogs = new Answerer())
 				{
-					Ui.Close(form);
+					addr.Text = "";
+					Ui.Click(submit);
+					Assert.Equal(new[] { "Data is wrong!" }, dialogs.Texts);
 				}
 			});
 		}

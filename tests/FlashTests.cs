@@ -45,41 +45,25 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void BiosInformationShowsTheDriverStrings()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
-				{
-					// Rows: BIOS ID, date, sign-on, flash type, chipset, OEM sign-on.
-					Assert.Equal(new[] { "SIMB0102", "08/01/2026", "08/01/2026-SIM-SIMB0102-00", "SIM-SPI-64K", "SIM-CHIPSET", "SIM-BOARD BIOS 1.02" },
-						Ui.Get<TextBox[]>(form, "lblListBiosInfo").Select(t => t.Text).ToArray());
-				}
-				finally
-				{
-					Ui.Close(form);
-				}
+				// Rows: BIOS ID, date, sign-on, flash type, chipset, OEM sign-on.
+				Assert.Equal(new[] { "SIMB0102", "08/01/2026", "08/01/2026-SIM-SIMB0102-00", "SIM-SPI-64K", "SIM-CHIPSET", "SIM-BOARD BIOS 1.02" },
+					Ui.Get<TextBox[]>(form, "lblListBiosInfo").Select(t => t.Text).ToArray());
 			});
 		}
 
 		[Fact]
 		public void BackupSavesTheRomImageToTheChosenFile()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
+				using (Answerer dialogs = new Answerer())
 				{
-					using (Answerer dialogs = new Answerer())
-					{
-						byte[] rom = Backup(form, dialogs, "backup.bin");
-						Assert.Equal(new[] { "Successfully!" }, dialogs.Texts);
-						Assert.Equal(65536, rom.Length);
-						Assert.Contains("SIMB0102", Encoding.ASCII.GetString(rom));
-					}
-				}
-				finally
-				{
-					Ui.Close(form);
+					byte[] rom = Backup(form, dialogs, "backup.bin");
+					Assert.Equal(new[] { "Successfully!" }, dialogs.Texts);
+					Assert.Equal(65536, rom.Length);
+					Assert.Contains("SIMB0102", Encoding.ASCII.GetString(rom));
 				}
 			});
 		}
@@ -87,29 +71,21 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void FlashWithTheBoardsIdAsksYesFirstAndWritesEverySector()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
+				using (Answerer dialogs = new Answerer(d => d.Text == RestartQuestion ? DialogResult.No : DialogResult.Yes))
 				{
-					using (Answerer dialogs = new Answerer(d => d.Text == RestartQuestion ? DialogResult.No : DialogResult.Yes))
-					{
-						byte[] image = Backup(form, dialogs, "match.bin");
-						image[0] ^= 0xFF;
-						image[image.Length / 2] ^= 0xFF;
-						image[image.Length - 1] ^= 0xFF;
-						File.WriteAllBytes(dialogs.FileName, image);
+					byte[] image = Backup(form, dialogs, "match.bin");
+					image[0] ^= 0xFF;
+					image[image.Length / 2] ^= 0xFF;
+					image[image.Length - 1] ^= 0xFF;
+					File.WriteAllBytes(dialogs.FileName, image);
 
-						Flash(form, dialogs, dialogs.FileName);
-						Assert.Equal(new[] { MatchQuestion, RestartQuestion }, dialogs.Texts);
-						Assert.Equal(MessageBoxDefaultButton.Button1, dialogs.Seen[0].Default);
-						Assert.False(form.IsDisposed);
-						Assert.Equal(image, Backup(form, dialogs, "after-match.bin"));
-					}
-				}
-				finally
-				{
-					Ui.Close(form);
+					Flash(form, dialogs, dialogs.FileName);
+					Assert.Equal(new[] { MatchQuestion, RestartQuestion }, dialogs.Texts);
+					Assert.Equal(MessageBoxDefaultButton.Button1, dialogs.Seen[0].Default);
+					Assert.False(form.IsDisposed);
+					Assert.Equal(image, Backup(form, dialogs, "after-match.bin"));
 				}
 			});
 		}
@@ -117,27 +93,19 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void FlashWithAnotherIdWarnsDefaultingToNoAndNoWritesNothing()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
+				using (Answerer dialogs = new Answerer(d => DialogResult.No))
 				{
-					using (Answerer dialogs = new Answerer(d => DialogResult.No))
-					{
-						byte[] before = Backup(form, dialogs, "before.bin");
-						string foreign = TempFile("foreign.bin");
-						File.WriteAllBytes(foreign, new byte[before.Length]);
+					byte[] before = Backup(form, dialogs, "before.bin");
+					string foreign = TempFile("foreign.bin");
+					File.WriteAllBytes(foreign, new byte[before.Length]);
 
-						Flash(form, dialogs, foreign);
-						Assert.Single(dialogs.Seen);
-						Assert.StartsWith("Warning! The model ID of BIOS image file is incorrect.", dialogs.Seen[0].Text);
-						Assert.Equal(MessageBoxDefaultButton.Button2, dialogs.Seen[0].Default);
-						Assert.Equal(before, Backup(form, dialogs, "after-foreign.bin"));
-					}
-				}
-				finally
-				{
-					Ui.Close(form);
+					Flash(form, dialogs, foreign);
+					Assert.Single(dialogs.Seen);
+					Assert.StartsWith("Warning! The model ID of BIOS image file is incorrect.", dialogs.Seen[0].Text);
+					Assert.Equal(MessageBoxDefaultButton.Button2, dialogs.Seen[0].Default);
+					Assert.Equal(before, Backup(form, dialogs, "after-foreign.bin"));
 				}
 			});
 		}
@@ -145,25 +113,17 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void FlashWithAFileThatIsGoneFailsToLoad()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
+				using (Answerer dialogs = new Answerer())
 				{
-					using (Answerer dialogs = new Answerer())
-					{
-						string gone = TempFile("gone.bin");
-						File.WriteAllBytes(gone, new byte[16]);
-						dialogs.FileName = gone;
-						Ui.Click(Ui.Find<S7Button>(form, "Browse"));
-						File.Delete(gone);
-						Press(form, "Flash BIOS");
-						Assert.Equal(new[] { "Load from ROM file is fail" }, dialogs.Texts);
-					}
-				}
-				finally
-				{
-					Ui.Close(form);
+					string gone = TempFile("gone.bin");
+					File.WriteAllBytes(gone, new byte[16]);
+					dialogs.FileName = gone;
+					Ui.Click(Ui.Find<S7Button>(form, "Browse"));
+					File.Delete(gone);
+					Press(form, "Flash BIOS");
+					Assert.Equal(new[] { "Load from ROM file is fail" }, dialogs.Texts);
 				}
 			});
 		}
@@ -171,30 +131,22 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void BrowseEnablesFlashOnceAFileIsChosenAndCancelChangesNothing()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
+				S7Button flash = Ui.Get<S7Button>(form, "btnFlashBios");
+				TextBox name = Ui.Get<TextBox>(form, "edtFlashFileName");
+				string rom = TempFile("browse.bin");
+				File.WriteAllBytes(rom, new byte[16]);
+				using (Answerer dialogs = new Answerer())
 				{
-					S7Button flash = Ui.Get<S7Button>(form, "btnFlashBios");
-					TextBox name = Ui.Get<TextBox>(form, "edtFlashFileName");
-					string rom = TempFile("browse.bin");
-					File.WriteAllBytes(rom, new byte[16]);
-					using (Answerer dialogs = new Answerer())
-					{
-						Ui.Click(Ui.Find<S7Button>(form, "Browse"));
-						Assert.False(flash.Enabled);
-						Assert.Equal("", name.Text);
+					Ui.Click(Ui.Find<S7Button>(form, "Browse"));
+					Assert.False(flash.Enabled);
+					Assert.Equal("", name.Text);
 
-						dialogs.FileName = rom;
-						Ui.Click(Ui.Find<S7Button>(form, "Browse"));
-						Assert.True(flash.Enabled);
-						Assert.Equal(rom, name.Text);
-					}
-				}
-				finally
-				{
-					Ui.Close(form);
+					dialogs.FileName = rom;
+					Ui.Click(Ui.Find<S7Button>(form, "Browse"));
+					Assert.True(flash.Enabled);
+					Assert.Equal(rom, name.Text);
 				}
 			});
 		}

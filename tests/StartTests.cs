@@ -9,21 +9,13 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void SimulationShowsBoardNameGroupButtonsAndGpioTiles()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(true, form =>
 			{
-				Form1 form = Ui.Start(true);
-				try
-				{
-					Assert.Equal("EPIA demo", Ui.Get<Label>(form, "lblBoard").Text);
-					Assert.Equal(new[] { "CONTROL", "MONITOR", "FLASH PORT", "ABOUT" },
-						Ui.All<L7Button>(form).Select(b => b.Text).ToArray());
-					Assert.Equal(16, Ui.Get<CGpioButton[]>(form, "btnGpIn").Length);
-					Assert.Equal(16, Ui.Get<CGpioButton[]>(form, "btnGpOut").Length);
-				}
-				finally
-				{
-					Ui.Close(form);
-				}
+				Assert.Equal("EPIA demo", Ui.Get<Label>(form, "lblBoard").Text);
+				Assert.Equal(new[] { "CONTROL", "MONITOR", "FLASH PORT", "ABOUT" },
+					Ui.All<L7Button>(form).Select(b => b.Text).ToArray());
+				Assert.Equal(16, Ui.Get<CGpioButton[]>(form, "btnGpIn").Length);
+				Assert.Equal(16, Ui.Get<CGpioButton[]>(form, "btnGpOut").Length);
 			});
 		}
 
@@ -71,34 +63,26 @@ namespace ETK_Demo.Tests
 		[Fact]
 		public void GroupButtonsShowOneGroupAndItsTimers()
 		{
-			Ui.Run(() =>
+			Ui.WithForm(false, form =>
 			{
-				Form1 form = Ui.Start(false);
-				try
+				string[] groups = { "HwControlPages", "MonitorPages", "FlashPages", "InfoPages" };
+				foreach (L7Button button in Ui.All<L7Button>(form))
 				{
-					string[] groups = { "HwControlPages", "MonitorPages", "FlashPages", "InfoPages" };
-					foreach (L7Button button in Ui.All<L7Button>(form))
-					{
-						Ui.Click(button);
-						int shown = Ui.All<L7Button>(form).IndexOf(button);
-						for (int i = 0; i < groups.Length; ++i)
-							Assert.Equal(i == shown, Ui.Get<TabControl>(form, groups[i]).Visible);
-						Assert.Equal(shown == 0, Ui.Get<Timer>(form, "gpioTimer").Enabled);
-						Assert.Equal(shown == 1, Ui.Get<Timer>(form, "monitorTimer").Enabled);
-					}
+					Ui.Click(button);
+					int shown = Ui.All<L7Button>(form).IndexOf(button);
+					for (int i = 0; i < groups.Length; ++i)
+						Assert.Equal(i == shown, Ui.Get<TabControl>(form, groups[i]).Visible);
+					Assert.Equal(shown == 0, Ui.Get<Timer>(form, "gpioTimer").Enabled);
+					Assert.Equal(shown == 1, Ui.Get<Timer>(form, "monitorTimer").Enabled);
+				}
 
-					TabControl about = Ui.Get<TabControl>(form, "InfoPages");
-					string[] lines = Ui.All<Label>(about).Select(l => l.Text).ToArray();
-					Assert.Contains("SMART ETK Version: " + typeof(Form1).Assembly.GetName().Version, lines);
-					Assert.Contains("Support OS: ", lines);
-					Assert.Contains("Ubuntu", lines);
-					Assert.Contains(Properties.Resources.strReleaseDate, lines);
-					Assert.Contains(Properties.Resources.strViaCopyright, lines);
-				}
-				finally
-				{
-					Ui.Close(form);
-				}
+				TabControl about = Ui.Get<TabControl>(form, "InfoPages");
+				string[] lines = Ui.All<Label>(about).Select(l => l.Text).ToArray();
+				Assert.Contains("SMART ETK Version: " + typeof(Form1).Assembly.GetName().Version, lines);
+				Assert.Contains("Support OS: ", lines);
+				Assert.Contains("Ubuntu", lines);
+				Assert.Contains(Properties.Resources.strReleaseDate, lines);
+				Assert.Contains(Properties.Resources.strViaCopyright, lines);
 			});
 		}
 	}

@@ -44,6 +44,17 @@ namespace ETK_Demo.Tests
 			if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
 		}
 
+		// Runs a test on the UI thread with Form1 started as Program starts it, closed after.
+		public static void WithForm(bool simulated, Action<Form1> test)
+		{
+			Run(() =>
+			{
+				Form1 form = Start(simulated);
+				try { test(form); }
+				finally { Close(form); }
+			});
+		}
+
 		// Form1 switches to simulation when viadevelop.xyz is in the working directory.
 		public static Form1 Start(bool simulated)
 		{
@@ -75,11 +86,6 @@ namespace ETK_Demo.Tests
 		public static T Get<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, Any).GetValue(o);
-		}
-
-		public static void Set(object o, string name, object value)
-		{
-			o.GetType().GetField(name, Any).SetValue(o, value);
 		}
 
 		public static object Call(object o, string name, params object[] args)
