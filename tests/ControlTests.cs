@@ -75,6 +75,12 @@ namespace ETK_Demo.Tests
 			return Ui.Get<PictureBox[]>(form, "PicBrightnessDegree").Count(p => Ui.Colour(p.Image) == lit);
 		}
 
+		static Label RightArrow(Form1 form)
+		{
+			TabPage page = Ui.Get<TabPage>(form, "tabPageLCD");
+			return Ui.All<Label>(page).Where(l => l.Size == new Size(64, 107)).OrderBy(l => l.Left).Last();
+		}
+
 		[Fact]
 		public void LcdStartsFromDriverAndItsChangesReachIt()
 		{
@@ -82,14 +88,12 @@ namespace ETK_Demo.Tests
 			{
 				// The stand-in starts at raw brightness 113 (level 5), backlight on, DC mode.
 				Form1 form = Ui.Start(false);
-				TabPage page = Ui.Get<TabPage>(form, "tabPageLCD");
 				Assert.Equal(5, form.BltBrightness);
 				Assert.Equal(5, LitStrips(form));
 				Assert.True(Ui.Get<bool>(form, "LcdPower"));
 				Assert.True(Ui.Get<RadioButton>(form, "rbDcModeBlt").Checked);
 
-				Label right = Ui.All<Label>(page).Where(l => l.Size == new Size(64, 107)).OrderBy(l => l.Left).Last();
-				Ui.Click(right);
+				Ui.Click(RightArrow(form));
 				Ui.Click(Ui.Get<Label>(form, "lblLcdPower"));
 				Ui.Click(Ui.Get<RadioButton>(form, "rbPwmModeBlt"));
 				Ui.Close(form);
@@ -103,8 +107,7 @@ namespace ETK_Demo.Tests
 					Assert.True(Ui.Get<RadioButton>(form, "rbPwmModeBlt").Checked);
 
 					// The arrows stop at level 10.
-					page = Ui.Get<TabPage>(form, "tabPageLCD");
-					right = Ui.All<Label>(page).Where(l => l.Size == new Size(64, 107)).OrderBy(l => l.Left).Last();
+					Label right = RightArrow(form);
 					for (int i = 0; i < 6; ++i) Ui.Click(right);
 					Assert.Equal(10, form.BltBrightness);
 					Assert.Equal(10, LitStrips(form));
