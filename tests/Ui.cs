@@ -18,7 +18,7 @@ namespace ETK_Demo.Tests
 	/// </summary>
 	static class Ui
 	{
-		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		internal const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 		static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
 
 		// Every test runs on this one UI thread, as the program's own forms, timers and dialogs do.
@@ -158,12 +158,11 @@ namespace ETK_Demo.Tests
 	}
 
 	/// <summary>
-	/// A message box or file dialog that Form1 opened, as the answerer saw it.
+	/// A message box that Form1 opened, as the answerer saw it.
 	/// </summary>
 	class Dialog
 	{
 		public string Text;
-		public string Caption;
 		public MessageBoxDefaultButton Default;
 	}
 
@@ -173,7 +172,7 @@ namespace ETK_Demo.Tests
 	/// </summary>
 	class Answerer : IDisposable
 	{
-		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		const BindingFlags Any = Ui.Any;
 		public readonly List<Dialog> Seen = new List<Dialog>();
 		readonly HashSet<Form> answered = new HashSet<Form>();
 		readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -207,7 +206,6 @@ namespace ETK_Demo.Tests
 				{
 					Dialog d = new Dialog();
 					d.Text = (string)t.GetField("msgbox_text", Any).GetValue(f);
-					d.Caption = f.Text;
 					d.Default = (MessageBoxDefaultButton)t.GetField("msgbox_default", Any).GetValue(f);
 					Seen.Add(d);
 					f.DialogResult = answer(d);
