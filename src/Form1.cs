@@ -88,6 +88,7 @@ namespace ETK_Demo
 		private S7Button btnFlashBios;
 		private TextBox edtFlashFileName;
 		private string strFlashFileName;
+		private string strBackupFileName;
 		private enum FlashAction
 		{
 			None,
@@ -1937,7 +1938,8 @@ namespace ETK_Demo
 		{
 			// read bitmap
 			Stream st = this.GetType().Assembly.GetManifestResourceStream("ETK_Demo.Resources.wdt.jpg");
- 			bmpWdt = new Bitmap(st);
+			// A bitmap made from a stream needs that stream open, so a copy is kept before it closes.
+			using (Bitmap bmpFromStream = new Bitmap(st)) bmpWdt = new Bitmap(bmpFromStream);
 			st.Close();
 						
 			Point startPosition = new Point(203, 342);
@@ -2539,7 +2541,7 @@ namespace ETK_Demo
 					aHddInfo[i] = new TETKHddInfo(0);
 					uint u = (uint)(r.Next(20) * 10000);
 					aHddInfo[i].TotalSpace = u;
-					aHddInfo[i].AvailableSpace = (uint)(u - (r.Next(120) * 500));
+					aHddInfo[i].AvailableSpace = (uint)Math.Max(0, u - (r.Next(120) * 500));
 					aHddInfo[i].FileSystem = Array[i];
 					for (int j = 0; j < NameArray[i].Length; ++j)
 					{
@@ -3237,7 +3239,7 @@ namespace ETK_Demo
 			this.Cursor = Cursors.WaitCursor;
 			switch (mFlashAction)
 			{
-				case FlashAction.BackupRom: BackupBios(strFlashFileName); break;
+				case FlashAction.BackupRom: BackupBios(strBackupFileName); break;
 				case FlashAction.FlashRom: FlashBios(strFlashFileName); break;
 			}
 			this.Cursor = Cursors.Arrow;
@@ -3303,7 +3305,7 @@ namespace ETK_Demo
 			dlg.ShowDialog();
 			if (dlg.FileName == "")
 				return;
-			strFlashFileName = dlg.FileName;
+			strBackupFileName = dlg.FileName;
 			mFlashAction = FlashAction.BackupRom;
 			// The work runs on the next timer tick rather than inside the click handler. It still
 			// runs on the UI thread and blocks the form until done.
@@ -3498,6 +3500,7 @@ namespace ETK_Demo
 			aRect.Inflate(2, 2);
 			Pen pen = new Pen(ETK_Color.FaceBlueColor);
 			g.DrawRectangle(pen, aRect);
+			pen.Dispose();
 
 			//Draw string.
 			TabPagePaint(g, aTabControl, e.Index, startColor, endColor);

@@ -168,6 +168,8 @@ namespace ETK_Demo
 				isFocused = isMouseDown = true;
 				this.Invalidate();
 			}
+
+			base.OnMouseDown(e);
 		}
 
 		//*********************************************
@@ -178,6 +180,8 @@ namespace ETK_Demo
 				isMouseDown = false;
 				this.Invalidate();
 			}
+
+			base.OnMouseUp(e);
 		}
 
 		//*********************************************
@@ -185,6 +189,7 @@ namespace ETK_Demo
 		{
 			isHovered = true;
 			this.Invalidate();
+			base.OnMouseEnter(e);
 		}
 
 		//*********************************************
@@ -198,6 +203,7 @@ namespace ETK_Demo
 				isMouseDown = false;
 				this.Invalidate();
 			}
+			base.OnMouseLeave(e);
 		}
 
 		//*********************************************
@@ -335,6 +341,7 @@ namespace ETK_Demo
 			{
 				Brush b = new SolidBrush(bakClr);
 				g.FillPath(b, gp);
+				b.Dispose();
 			
 				// The highlight covers the top half, so a 40-pixel client area gives a 38 by 19
 				// highlight.
@@ -355,11 +362,14 @@ namespace ETK_Demo
 					g.FillPath(glwb, glwgp);
 					glwb.Dispose();
 				}
+				glwgp.Dispose();
 			}
 
 			// The outer border
 			Pen brdPen = new Pen(mOuterBorderColor);
 			g.DrawPath(brdPen, gp);
+			brdPen.Dispose();
+			gp.Dispose();
 
 			// The Text
 			StringFormat strFmt = new StringFormat();
@@ -371,9 +381,12 @@ namespace ETK_Demo
 			{
 				// "Press in" effect
 				clr.X += 2;
-				clr.Y = 2;
+				clr.Y += 2;
 			}
-			g.DrawString(Text, Font, new System.Drawing.SolidBrush(forClr), clr, strFmt);
+			Brush txtBrush = new System.Drawing.SolidBrush(forClr);
+			g.DrawString(Text, Font, txtBrush, clr, strFmt);
+			txtBrush.Dispose();
+			strFmt.Dispose();
 		}
 
 	}

@@ -316,6 +316,7 @@ namespace ETK_Demo
 			{
 				Brush b = new SolidBrush(bakClr);
 				g.FillPath(b, gp);
+				b.Dispose();
 			
 				// The highlight covers the top half only; with a 40-pixel client area it is 38
 				// wide by 19 high.
@@ -340,11 +341,14 @@ namespace ETK_Demo
 					g.FillPath(glwb, glwgp);
 					glwb.Dispose();
 				}
+				glwgp.Dispose();
 			}
 
 			// The outer border
 			Pen brdPen = new Pen(mOuterBorderColor);
 			g.DrawPath(brdPen, gp);
+			brdPen.Dispose();
+			gp.Dispose();
 
 			// The Text
 			StringFormat strFmt = new StringFormat();
@@ -356,9 +360,12 @@ namespace ETK_Demo
 			{
 				// "Press in" effect
 				clr.X += 2;
-				clr.Y = 2;
+				clr.Y += 2;
 			}
-			g.DrawString(Text, Font, new System.Drawing.SolidBrush(forClr), clr, strFmt);
+			Brush txtBrush = new System.Drawing.SolidBrush(forClr);
+			g.DrawString(Text, Font, txtBrush, clr, strFmt);
+			txtBrush.Dispose();
+			strFmt.Dispose();
 		}
 		#endregion
 

@@ -81,7 +81,11 @@ namespace ETK_Demo.Tests
 					image[image.Length - 1] ^= 0xFF;
 					File.WriteAllBytes(dialogs.FileName, image);
 
-					Flash(form, dialogs, dialogs.FileName);
+					// A backup between browsing and flashing leaves the browsed image to flash.
+					Ui.Click(Ui.Find<S7Button>(form, "Browse"));
+					Backup(form, dialogs, "between.bin");
+					dialogs.Seen.Clear();
+					Press(form, "Flash BIOS");
 					Assert.Equal(new[] { MatchQuestion, RestartQuestion }, dialogs.Texts);
 					Assert.Equal(MessageBoxDefaultButton.Button1, dialogs.Seen[0].Default);
 					Assert.False(form.IsDisposed);
