@@ -835,7 +835,7 @@ namespace ETK_Demo
 				tabPageGPIO = new TabPage("GPIO");		// GPIO TabPage
 				hwCtlTabControl.TabPages.Add(tabPageGPIO);
 				tabPageGPIO.BackColor = ETK_Color.FaceBlueColor;
-				tabPageGPIO.Tag = (int)0x01;
+				tabPageGPIO.Tag = 0x01;
 				InitGpioPanel(tabPageGPIO);
 			}
 
@@ -844,7 +844,7 @@ namespace ETK_Demo
 				tabPageSMBUS = new TabPage("SMBUS");		// SMBUS TABPage
 				hwCtlTabControl.TabPages.Add(tabPageSMBUS);
 				tabPageSMBUS.BackColor = ETK_Color.FaceBlueColor;
-				tabPageSMBUS.Tag = (int)0x02;
+				tabPageSMBUS.Tag = 0x02;
 				InitSmbusPanel(tabPageSMBUS);
 
 				lblSubmit = new Label();
@@ -869,7 +869,7 @@ namespace ETK_Demo
 				tabPageLCD = new TabPage("LCD");     // LCD TABPage
 				hwCtlTabControl.TabPages.Add(tabPageLCD);
 				tabPageLCD.BackColor = ETK_Color.FaceBlueColor;
-				tabPageLCD.Tag = (int)0x03;
+				tabPageLCD.Tag = 0x03;
 				InitLcdPanel(tabPageLCD);
 			}
 
@@ -961,7 +961,7 @@ namespace ETK_Demo
 		{
 			get
 			{
-				return (Int32)10;
+				return 10;
 			}
 		}
 		
@@ -1564,13 +1564,13 @@ namespace ETK_Demo
 				// Monitor pages are dispatched by Tag: 0 watchdog, 1 voltage, 2 fan/temperature, 3
 				// CPU/memory. Tags 4 and 5 (HDD, S.M.A.R.T.) refresh on visibility instead of on
 				// the timer.
-				case (int)0x01:
+				case 0x01:
 					if ( bSupportHwm ) SetVoltageInfo();
 					break;
-				case (int)0x02:
+				case 0x02:
 					if ( bSupportHwm ) SetFanTempInfo();
 					break;
-				case (int)0x03:
+				case 0x03:
 					SetCpuMemInfo();
 					break;
 				default:
@@ -1607,7 +1607,7 @@ namespace ETK_Demo
 				tabPageWdt = new TabPage("Watchdog Timer");     // WDT/ExtSmi TABPage
 				monitorTabControl.TabPages.Add(tabPageWdt);
 				tabPageWdt.BackColor = ETK_Color.FaceBlueColor;
-				tabPageWdt.Tag = (int)0x00;
+				tabPageWdt.Tag = 0x00;
 				InitWdtPanel(tabPageWdt);
 			}
 			int nCount = 0;
@@ -1618,13 +1618,13 @@ namespace ETK_Demo
 				tabPageVoltage = new TabPage("Voltage");     // Voltage TABPage
 				monitorTabControl.TabPages.Add(tabPageVoltage);
 				tabPageVoltage.BackColor = ETK_Color.FaceBlueColor;
-				tabPageVoltage.Tag = (int)nCount++;
+				tabPageVoltage.Tag = nCount++;
 				InitVoltagePanel(tabPageVoltage);
 
 				tabPageFanTemperature = new TabPage("Fan/Temperature");     // Fan/Temperature TABPage
 				monitorTabControl.TabPages.Add(tabPageFanTemperature);
 				tabPageFanTemperature.BackColor = ETK_Color.FaceBlueColor;
-				tabPageFanTemperature.Tag = (int)nCount++;
+				tabPageFanTemperature.Tag = nCount++;
 				InitFanTemperaturePanel(tabPageFanTemperature);
 			}
 			// Info
@@ -1633,21 +1633,21 @@ namespace ETK_Demo
 				tabPageCpuMem = new TabPage("CPU/Memory Info ");     // CPU/Memory TABPage
 				monitorTabControl.TabPages.Add(tabPageCpuMem);
 				tabPageCpuMem.BackColor = ETK_Color.FaceBlueColor;
-				tabPageCpuMem.Tag = (int)nCount++;
+				tabPageCpuMem.Tag = nCount++;
 				InitCpuMemPanel(tabPageCpuMem);
 
 				tabPageHddInfo = new TabPage("HDD Info");				// HDD info TabPage
 				monitorTabControl.TabPages.Add(tabPageHddInfo);
 				tabPageHddInfo.ClientSize = monitorTabControl.DisplayRectangle.Size;
 				tabPageHddInfo.BackColor = ETK_Color.FaceBlueColor;
-				tabPageHddInfo.Tag = (int)nCount++;
+				tabPageHddInfo.Tag = nCount++;
 				InitHddInfoPanel(tabPageHddInfo);
 
 				tabPageSmart = new TabPage("Drive S.M.A.R.T. Info");     // S.M.A.R.T. TabPage
 				monitorTabControl.TabPages.Add(tabPageSmart);
 				tabPageSmart.ClientSize = monitorTabControl.DisplayRectangle.Size;
 				tabPageSmart.BackColor = ETK_Color.FaceBlueColor;
-				tabPageSmart.Tag = (int)nCount++;
+				tabPageSmart.Tag = nCount++;
 				InitSmartPanel(tabPageSmart);
 			}
 
@@ -2324,10 +2324,10 @@ namespace ETK_Demo
 				nSystemFanSpeed = (uint)(2123 + r.Next(456));
 				ShowFanTemperature(1, 0, nSystemFanSpeed);
 
-				dblCpuTemperature = (double)(57+ 10*r.NextDouble());
+				dblCpuTemperature = 57+ 10*r.NextDouble();
 				ShowFanTemperature(2, 0, dblCpuTemperature);
 
-				dblSystemTemperature = (double) (37+ 5*r.NextDouble());
+				dblSystemTemperature = 37+ 5*r.NextDouble();
 				ShowFanTemperature(3, 0, dblSystemTemperature);
 			}
 			else
@@ -2814,7 +2814,7 @@ namespace ETK_Demo
 				// Columns are ID in two-digit hex, name, value, threshold and worst, matching the
 				// headers in InitSmartInfo.
 				strlstSmart[i].Add(aSmartInfo[i].AttributeID.ToString("X2"));
-				strlstSmart[i].Add(SmartIdToString((int)aSmartInfo[i].AttributeID));
+				strlstSmart[i].Add(SmartIdToString(aSmartInfo[i].AttributeID));
 				strlstSmart[i].Add(aSmartInfo[i].AttributeValue.ToString());
 				strlstSmart[i].Add(aSmartInfo[i].Threshold.ToString());
 				strlstSmart[i].Add(aSmartInfo[i].WorstValue.ToString());

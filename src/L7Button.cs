@@ -314,7 +314,7 @@ namespace ETK_Demo
 		//*********************************************
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			e.Graphics.SmoothingMode = SmoothingMode.AntiAlias; ;
+			e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 			Graphics g = e.Graphics;
 			Rectangle clr = this.ClientRectangle;
 			clr.Inflate(-1, -1);
