@@ -542,7 +542,7 @@ namespace ETK_Demo
 			int nErr = 0;
 			if ( bOnDevelop )
 			{
-				nErr = 0;
+				nErr = ETK_S_OK;
 			}
 			else
 				nErr = ETK_Initialize(strBoardname);
@@ -906,8 +906,8 @@ namespace ETK_Demo
 			int i = 1 + (nValue + 14 - 1)/28;
 			if ( i <= 0 )
 				i = 1;
-			else if ( i > 10 )
-				i = 10;
+			else if ( i > MaxBltBrightness )
+				i = MaxBltBrightness;
 			return i;
 		}
 
@@ -1098,10 +1098,9 @@ namespace ETK_Demo
 			aPanel.Controls.Add(lblLeft);
 
 			defLocation.X += leftRightSize.Width;		// Starting point of brightness strips.
-			// Exactly 10 strips, matching MaxBltBrightness, so every level from 1 to 10 indexes a
-			// strip.
-			PicBrightnessDegree = new PictureBox[10];
-			for (int i = 0; i < 10; ++i)
+			// One strip per level, so every level from 1 to MaxBltBrightness indexes a strip.
+			PicBrightnessDegree = new PictureBox[MaxBltBrightness];
+			for (int i = 0; i < MaxBltBrightness; ++i)
 			{
 				PictureBox img = new PictureBox();
 				PicBrightnessDegree[i] = img;
@@ -2200,7 +2199,7 @@ namespace ETK_Demo
 		}
 		private void SetVoltageInfo()
 		{
-			Double[] Values = new Double[7];
+			Double[] Values = new Double[ETK_Volt.Max];
 			// Display row i reads voltage index tArrySelect[i], and the driver is asked for bit (1
 			// << index). For example, row 0 "+12V" uses index 5, so type 32; row 6 "CPU VCore"
 			// uses index 0, so type 1. Row order here must match strArrayItemName in
@@ -2209,7 +2208,7 @@ namespace ETK_Demo
 			if (bOnDevelop)
 			{
 				Random r = new Random((int)DateTime.Now.Ticks);
-				double[] tVoltage = new double[7] { 
+				double[] tVoltage = new double[ETK_Volt.Max] { 
 					0.5, 
 					2.3, 
 					2.3, 
@@ -2218,17 +2217,17 @@ namespace ETK_Demo
 					11.5, 
 					-12.5 };
 				int j;
-				for (int i = 0; i < 7; ++i)
+				for (int i = 0; i < ETK_Volt.Max; ++i)
 				{
 					j = tArrySelect[i];
 					Values[j] = tVoltage[j] + r.NextDouble();
-					ShowVoltage(i, 0, Values[j]);
+					ShowVoltage(i, ETK_S_OK, Values[j]);
 				}
 			}
 			else
 			{
 				int i,j, nErr;
-				for (i = 0; i < 7; ++i)
+				for (i = 0; i < ETK_Volt.Max; ++i)
 				{
 					j = tArrySelect[i];
 					// Each reading is shown independently. A not-supported code gives "N/A", any
@@ -2319,16 +2318,16 @@ namespace ETK_Demo
 			{
 				Random r = new Random((int)DateTime.Now.Ticks);
 				nCpuFanSpeed = (uint)(4523+ r.Next(456));
-				ShowFanTemperature(0, 0, nCpuFanSpeed);
+				ShowFanTemperature(0, ETK_S_OK, nCpuFanSpeed);
 
 				nSystemFanSpeed = (uint)(2123 + r.Next(456));
-				ShowFanTemperature(1, 0, nSystemFanSpeed);
+				ShowFanTemperature(1, ETK_S_OK, nSystemFanSpeed);
 
 				dblCpuTemperature = 57+ 10*r.NextDouble();
-				ShowFanTemperature(2, 0, dblCpuTemperature);
+				ShowFanTemperature(2, ETK_S_OK, dblCpuTemperature);
 
 				dblSystemTemperature = 37+ 5*r.NextDouble();
-				ShowFanTemperature(3, 0, dblSystemTemperature);
+				ShowFanTemperature(3, ETK_S_OK, dblSystemTemperature);
 			}
 			else
 			{
@@ -2531,7 +2530,7 @@ namespace ETK_Demo
 				aHddInfo = new TETKHddInfo[nMaxDisk];
 				DateTime dn = DateTime.Now;
 				Random r = new Random((int)dn.Ticks);
-				int[] Array = { 2, 1 };
+				int[] Array = { ETK_FileSystem.FAT32, ETK_FileSystem.FAT };
 				byte[][] NameArray = new byte[][]{ new byte[7] {0x43, 0x3a, 0x20, 0x53, 0x79, 0x73, 0x00},
 											// "C: Sys"
 										    new byte[8] { 0x44, 0x3a, 0x20, 0x44, 0x41, 0x54, 0x41, 0x00 }};
@@ -2961,7 +2960,7 @@ namespace ETK_Demo
 				// diskCount is a field shared with the list-filling loop below, so it must be set
 				// before that loop runs. A nonzero return leaves the drive list as it was.
 				Int32 retValue = ETKHdd_GetDiskCount(out diskCount);
-				if (retValue != 0) return;
+				if (retValue != ETK_S_OK) return;
 				strlstDiskInfo = new StringCollection[diskCount];
 				IntPtr pHdd = IntPtr.Zero;
 				for (uint i = 0; i < diskCount; ++i)
@@ -3032,7 +3031,7 @@ namespace ETK_Demo
 			Int32 retValue = 0;
 			IntPtr ph;
 			retValue=ETKFlash_Initialize(out ph);
-			if (retValue != 0)
+			if (retValue != ETK_S_OK)
 			{
 				strFlashType.Append("Unknown Type");
 				return;
@@ -3040,7 +3039,7 @@ namespace ETK_Demo
 			// The builder's capacity is passed as the buffer size so the driver knows how much it
 			// may write.
 			retValue = ETKFlash_GetFlashType(ph, (uint)strFlashType.Capacity, strFlashType);
-			if (retValue != 0) strFlashType.Append("Unknown Type");
+			if (retValue != ETK_S_OK) strFlashType.Append("Unknown Type");
 			ETKFlash_Uninitialize(out ph);
 			return;
 		}
@@ -3264,7 +3263,7 @@ namespace ETK_Demo
 				int nErr = 0;
 				IntPtr ph;
 				nErr = ETKFlash_Initialize(out ph);
-				if (nErr != 0)
+				if (nErr != ETK_S_OK)
 				{
 					ShowErrorMessage("Initial Flash fail");
 					bSucceed = false;
@@ -3272,7 +3271,7 @@ namespace ETK_Demo
 					return;
 				}
 				nErr = ETKFlash_ReadFromROM(ph);
-				if (nErr != 0)
+				if (nErr != ETK_S_OK)
 				{
 					ShowErrorMessage("Read ROM data is fail");
 					bSucceed = false;
@@ -3280,7 +3279,7 @@ namespace ETK_Demo
 				else
 				{
 					nErr = ETKFlash_SaveToFile(ph, strFilename);
-					if (nErr != 0)
+					if (nErr != ETK_S_OK)
 					{
 						ShowErrorMessage("Save to ROM file is fail");
 						bSucceed = false;
@@ -3349,7 +3348,7 @@ namespace ETK_Demo
 			int ret = 0;
 			UInt32 nSectorCount = 0;
 			ret = ETKFlash_GetSectorCount(hFlash, out nSectorCount);
-			if (ret != 0)
+			if (ret != ETK_S_OK)
 			{
 				ShowErrorMessage("Cannot get flash sector count");
 				return false;
@@ -3360,7 +3359,7 @@ namespace ETK_Demo
 				// 0-based loop index. The first failure stops the write with the remaining sectors
 				// untouched.
 				ret = ETKFlash_WriteSector(hFlash, i + 1);
-				if (ret != 0)
+				if (ret != ETK_S_OK)
 				{
 					ShowErrorMessage("Fail to write sector " + i.ToString());
 					return false;
@@ -3387,13 +3386,13 @@ namespace ETK_Demo
 				int nErr = 0;
 				IntPtr ph;
 				nErr = ETKFlash_Initialize(out ph);
-				if (nErr != 0)
+				if (nErr != ETK_S_OK)
 				{
 					ShowErrorMessage("Initial Flash fail");
 					return;
 				}
 				nErr = ETKFlash_LoadFromFile(ph, strFilename);
-				if (nErr != 0)
+				if (nErr != ETK_S_OK)
 				{
 					ShowErrorMessage("Load from ROM file is fail");
 					bSucceed = false;

@@ -212,7 +212,7 @@ namespace ETK_Demo
 			base.OnMouseMove(mevent);
 
 			// Only drags change hover here; plain hover is set by the enter and leave handlers.
-			if (mevent.Button != 0)
+			if (mevent.Button != MouseButtons.None)
 			{
 				if (this.ClientRectangle.Contains(mevent.X, mevent.Y))
 				{

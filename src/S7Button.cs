@@ -202,7 +202,7 @@ namespace ETK_Demo
 
 			// Hover tracking matters only while a button is held, since the pressed look needs
 			// both flags; a drag off the control clears hover so the press is no longer shown.
-			if (mevent.Button != 0)
+			if (mevent.Button != MouseButtons.None)
 			{
 				if (this.ClientRectangle.Contains(mevent.X, mevent.Y))
 				{
