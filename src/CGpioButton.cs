@@ -137,16 +137,15 @@ namespace ETK_Demo
 		//*********************************************
 		public CGpioButton()
 		{
-			CGpioButton aBtn = this;
-			aBtn.Size = new Size(60, 60);
-			aBtn.BackColor = Color.Transparent;
-            aBtn.Image = ETK_Demo.Properties.Resources.button_d;
+			this.Size = new Size(60, 60);
+			this.BackColor = Color.Transparent;
+            this.Image = ETK_Demo.Properties.Resources.button_d;
 
-			aBtn.MouseDown += new System.Windows.Forms.MouseEventHandler( this.Full_MouseDown );
-			aBtn.MouseMove += new System.Windows.Forms.MouseEventHandler( this.Full_MouseMove );
-			aBtn.Click += new System.EventHandler( this.Full_Click );
+			this.MouseDown += new System.Windows.Forms.MouseEventHandler( this.Full_MouseDown );
+			this.MouseMove += new System.Windows.Forms.MouseEventHandler( this.Full_MouseMove );
+			this.Click += new System.EventHandler( this.Full_Click );
 			// Click also handles DoubleClick, so fast repeated clicks still toggle each time.
-			aBtn.DoubleClick += new System.EventHandler( this.Full_Click );
+			this.DoubleClick += new System.EventHandler( this.Full_Click );
 		}
 
 		//*********************************************

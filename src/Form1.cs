@@ -692,7 +692,6 @@ namespace ETK_Demo
 			// y=392.
 			Point tabMainLocation = new Point(0, 200);  //The front two variables are default of TabPage location and size.
 			Size tabMainSize = new Size(150, 40);
-			Control aControl = this;
 			string[] names = {"CONTROL",
 							  "MONITOR",
 							  "FLASH PORT",
@@ -700,7 +699,7 @@ namespace ETK_Demo
 			foreach (string name in names)
 			{
 				L7Button btn = new L7Button(EtkL7Group);
-				aControl.Controls.Add(btn);
+				this.Controls.Add(btn);
 				btn.Font = new Font("Tahoma", 14.25f);
 				btn.Location = tabMainLocation;
 				tabMainLocation.Y += 64;
@@ -1471,8 +1470,7 @@ namespace ETK_Demo
 			{
 				// Simulated board: 16 inputs and 16 outputs. Inputs use the even pin IDs 0..30 and
 				// outputs the odd IDs 1..31.
-				byte iByte = 16;
-				tGpioInfo.nGPONum = tGpioInfo.nGPINum = iByte;
+				tGpioInfo.nGPONum = tGpioInfo.nGPINum = 16;
 				for (int i = 0; i < tGpioInfo.nGPINum; ++i)
 				{
 					tGpioInfo.auGPIList[i] = (byte)(2 * i);
@@ -1768,8 +1766,7 @@ namespace ETK_Demo
 				}
 				catch (Exception)
 				{
-					DateTime dNow = DateTime.Now;
-					long tkNow = dNow.Ticks;
+					long tkNow = DateTime.Now.Ticks;
 					nWdt = TickToSecond(WdtEndTick - tkNow);
 				}
 			}
@@ -2528,8 +2525,7 @@ namespace ETK_Demo
 			{
 				nMaxDisk = 2;
 				aHddInfo = new TETKHddInfo[nMaxDisk];
-				DateTime dn = DateTime.Now;
-				Random r = new Random((int)dn.Ticks);
+				Random r = new Random((int)DateTime.Now.Ticks);
 				int[] Array = { ETK_FileSystem.FAT32, ETK_FileSystem.FAT };
 				byte[][] NameArray = new byte[][]{ new byte[7] {0x43, 0x3a, 0x20, 0x53, 0x79, 0x73, 0x00},
 											// "C: Sys"
