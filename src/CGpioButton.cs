@@ -28,12 +28,12 @@ namespace ETK_Demo
 		{
 			// Y below 13 is the select strip and above 32 the level strip; clicks in the band
 			// between do nothing.
-			int Height = e.Location.Y;//label_H
-			if( Height < 13 )
+			int nPosY = e.Location.Y;//label_H
+			if( nPosY < 13 )
 			{
 				mMousePos = CMousePos.SelPos;
 			}
-			else if(Height > 32)
+			else if(nPosY > 32)
 			{
 				mMousePos = CMousePos.LHPos;
 			}
@@ -46,12 +46,12 @@ namespace ETK_Demo
 		//*********************************************
 		private void Full_MouseMove(object sender, MouseEventArgs e)
 		{
-			int Height = e.Location.Y;//label_H
-			if(Height < 13)
+			int nPosY = e.Location.Y;//label_H
+			if(nPosY < 13)
 			{
 				this.Cursor = Cursors.Hand;
 			}
-			else if( Height > 32 && IsGpOut())//LH_pos
+			else if( nPosY > 32 && IsGpOut())//LH_pos
 			{
 				this.Cursor = Cursors.Hand;
 			}

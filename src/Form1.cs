@@ -1081,20 +1081,20 @@ namespace ETK_Demo
 			Size leftRightSize = new Size(64, 107);
 			Size brightnessSize = new Size(42, 107);
 
-			Label lblLeft = new Label();
-			lblLeft.AutoSize = false;
+			Label lblButton = new Label();
+			lblButton.AutoSize = false;
 
-			lblLeft.Image = ETK_Demo.Properties.Resources.left_n;
-			lblLeft.MouseDown += new MouseEventHandler(this.lcdLeft_MouseDown);
-			lblLeft.MouseUp += new MouseEventHandler(this.lcdLeft_MouseUp);
-			lblLeft.Click += new System.EventHandler(lcdLeft_Click);
-			lblLeft.DoubleClick += new System.EventHandler(lcdLeft_Click);
+			lblButton.Image = ETK_Demo.Properties.Resources.left_n;
+			lblButton.MouseDown += new MouseEventHandler(this.lcdLeft_MouseDown);
+			lblButton.MouseUp += new MouseEventHandler(this.lcdLeft_MouseUp);
+			lblButton.Click += new System.EventHandler(lcdLeft_Click);
+			lblButton.DoubleClick += new System.EventHandler(lcdLeft_Click);
 
-			lblLeft.Location = defLocation;
-			lblLeft.Size = leftRightSize;
-			lblLeft.Cursor = Cursors.Hand;
+			lblButton.Location = defLocation;
+			lblButton.Size = leftRightSize;
+			lblButton.Cursor = Cursors.Hand;
 
-			aPanel.Controls.Add(lblLeft);
+			aPanel.Controls.Add(lblButton);
 
 			defLocation.X += leftRightSize.Width;		// Starting point of brightness strips.
 			// One strip per level, so every level from 1 to MaxBltBrightness indexes a strip.
@@ -1110,34 +1110,34 @@ namespace ETK_Demo
 				aPanel.Controls.Add(img);
 			}
 
-			lblLeft = new Label();
-			lblLeft.AutoSize = false;
-			lblLeft.Image = ETK_Demo.Properties.Resources.right_n;
+			lblButton = new Label();
+			lblButton.AutoSize = false;
+			lblButton.Image = ETK_Demo.Properties.Resources.right_n;
 
-			lblLeft.MouseDown += new MouseEventHandler(this.lcdRight_MouseDown);
-			lblLeft.MouseUp += new MouseEventHandler(this.lcdRight_MouseUp);
-			lblLeft.Click += new System.EventHandler(lcdRight_Click);
-			lblLeft.DoubleClick += new System.EventHandler(lcdRight_Click);
+			lblButton.MouseDown += new MouseEventHandler(this.lcdRight_MouseDown);
+			lblButton.MouseUp += new MouseEventHandler(this.lcdRight_MouseUp);
+			lblButton.Click += new System.EventHandler(lcdRight_Click);
+			lblButton.DoubleClick += new System.EventHandler(lcdRight_Click);
 
-			lblLeft.Location = defLocation;
-			lblLeft.Size = leftRightSize;
-			lblLeft.Cursor = Cursors.Hand;
+			lblButton.Location = defLocation;
+			lblButton.Size = leftRightSize;
+			lblButton.Cursor = Cursors.Hand;
 
-			aPanel.Controls.Add(lblLeft);
+			aPanel.Controls.Add(lblButton);
 
 			// lblLcdPower is what SetLcdPower updates, so it must exist before SetLcdStatus runs.
-			lblLcdPower = lblLeft = new Label();
-			lblLeft.AutoSize = false;
-			lblLeft.Image = ETK_Demo.Properties.Resources.icon_OFF;
+			lblLcdPower = lblButton = new Label();
+			lblButton.AutoSize = false;
+			lblButton.Image = ETK_Demo.Properties.Resources.icon_OFF;
 
-			lblLeft.Click += new System.EventHandler(lcdPower_Click);
-			lblLeft.DoubleClick += new System.EventHandler(lcdPower_Click);
+			lblButton.Click += new System.EventHandler(lcdPower_Click);
+			lblButton.DoubleClick += new System.EventHandler(lcdPower_Click);
 
-			lblLeft.Location = new Point(200, 225);
-			lblLeft.Size = new Size(lblLeft.Image.Width, lblLeft.Image.Height);
-			lblLeft.Cursor = Cursors.Hand;
+			lblButton.Location = new Point(200, 225);
+			lblButton.Size = new Size(lblButton.Image.Width, lblButton.Image.Height);
+			lblButton.Cursor = Cursors.Hand;
 
-			aPanel.Controls.Add(lblLeft);
+			aPanel.Controls.Add(lblButton);
 
 			// Check mode status.
 			CreateBrightnessModeUI(aPanel);
@@ -2349,9 +2349,9 @@ namespace ETK_Demo
 		private void InitCpuMemPanel(Control aControl)
 		{
 			Size nameSize = new Size(100, 30);
-			Size labelSize = new Size(345, 38);
-			Point edtPos = new Point(20, 30);
-			Point labelPos = new Point(edtPos.X + nameSize.Width + 5, edtPos.Y);
+			Size edtSize = new Size(345, 38);
+			Point namePos = new Point(20, 30);
+			Point edtPos = new Point(namePos.X + nameSize.Width + 5, namePos.Y);
 			string[] itemArray = { "Name", "Package", "Speed", "Model", "Family", "Stepping" };
 			edtCpuValues = new TextBox[itemArray.Length];
 			Label[] lblCpuItem = new Label[itemArray.Length];
@@ -2369,7 +2369,7 @@ namespace ETK_Demo
 					Label lblCpuInfo;
 					lblCpuItem[i] = lblCpuInfo = new Label();
 					lblCpuInfo.AutoSize = false;
-					lblCpuInfo.Location = edtPos;
+					lblCpuInfo.Location = namePos;
 					lblCpuInfo.Size = nameSize;
 					lblCpuInfo.ForeColor = Color.White;
 					lblCpuInfo.TextAlign = ContentAlignment.MiddleRight;
@@ -2378,14 +2378,14 @@ namespace ETK_Demo
 
 					TextBox edtCpu;
 					edtCpuValues[i] = edtCpu = new TextBox();
-					edtCpu.Location = labelPos;
-					edtCpu.Size = labelSize;
+					edtCpu.Location = edtPos;
+					edtCpu.Size = edtSize;
 					edtCpu.ReadOnly = true;
 					edtCpu.BackColor = Color.LightYellow;
 					gBox.Controls.Add(edtCpu);
 
-					edtPos.Y += 40;
-					labelPos.Y = edtPos.Y;
+					namePos.Y += 40;
+					edtPos.Y = namePos.Y;
 				}
 				// Speed and Model share rows with Family and Stepping, which are moved beside them
 				// 160 pixels to the right.
@@ -2421,16 +2421,16 @@ namespace ETK_Demo
 				gBox.Text = "Memory";
 				gBox.ForeColor = Color.White;
 				aControl.Controls.Add(gBox);
-				edtPos = new Point(70, 30);
+				namePos = new Point(70, 30);
 				nameSize = new Size(250, 30);
-				labelPos = new Point(edtPos.X + nameSize.Width + 5, edtPos.Y);
-				labelSize = new Size(146, 38);
+				edtPos = new Point(namePos.X + nameSize.Width + 5, namePos.Y);
+				edtSize = new Size(146, 38);
 				for (int i = 0; i < strPhyMem.Length; ++i)
 				{
 					Label lblItem;
 					lblItem = new Label();
 					lblItem.AutoSize = false;
-					lblItem.Location = edtPos;
+					lblItem.Location = namePos;
 					lblItem.Size = nameSize;
 					lblItem.ForeColor = Color.White;
 					lblItem.TextAlign = ContentAlignment.MiddleRight;
@@ -2439,14 +2439,14 @@ namespace ETK_Demo
 
 					TextBox edt;
 					edtMemValues[i] = edt = new TextBox();
-					edt.Location = labelPos;
-					edt.Size = labelSize;
+					edt.Location = edtPos;
+					edt.Size = edtSize;
 					edt.ReadOnly = true;
 					edt.BackColor = Color.LightYellow;
 					gBox.Controls.Add(edt);
 
-					edtPos.Y += 40;
-					labelPos.Y = edtPos.Y;
+					namePos.Y += 40;
+					edtPos.Y = namePos.Y;
 				}
 			}
 		}
@@ -2526,7 +2526,7 @@ namespace ETK_Demo
 				nMaxDisk = 2;
 				aHddInfo = new TETKHddInfo[nMaxDisk];
 				Random r = new Random((int)DateTime.Now.Ticks);
-				int[] Array = { ETK_FileSystem.FAT32, ETK_FileSystem.FAT };
+				int[] FileSystemArray = { ETK_FileSystem.FAT32, ETK_FileSystem.FAT };
 				byte[][] NameArray = new byte[][]{ new byte[7] {0x43, 0x3a, 0x20, 0x53, 0x79, 0x73, 0x00},
 											// "C: Sys"
 										    new byte[8] { 0x44, 0x3a, 0x20, 0x44, 0x41, 0x54, 0x41, 0x00 }};
@@ -2537,7 +2537,7 @@ namespace ETK_Demo
 					uint u = (uint)(r.Next(20) * 10000);
 					aHddInfo[i].TotalSpace = u;
 					aHddInfo[i].AvailableSpace = (uint)Math.Max(0, u - (r.Next(120) * 500));
-					aHddInfo[i].FileSystem = Array[i];
+					aHddInfo[i].FileSystem = FileSystemArray[i];
 					for (int j = 0; j < NameArray[i].Length; ++j)
 					{
 						aHddInfo[i]._Name[j] = NameArray[i][j];
@@ -3012,10 +3012,10 @@ namespace ETK_Demo
 
 			aMainControl.Controls.Add(flashTabControl);
 
-			TabPage tabPageGPIO = new TabPage("Flash BIOS");     // Flash BIOS TabPage
-			flashTabControl.TabPages.Add(tabPageGPIO);
-			tabPageGPIO.BackColor = ETK_Color.FaceBlueColor;
-			InitFlashBiosPage(tabPageGPIO);
+			TabPage tabPageFlashBios = new TabPage("Flash BIOS");     // Flash BIOS TabPage
+			flashTabControl.TabPages.Add(tabPageFlashBios);
+			tabPageFlashBios.BackColor = ETK_Color.FaceBlueColor;
+			InitFlashBiosPage(tabPageFlashBios);
 
 			// The whole flash page is disabled, not removed, when the board reports no flash
 			// support.
@@ -3457,10 +3457,10 @@ namespace ETK_Demo
 				g.FillRectangle(fb, rect);
 			}
 
-			LinearGradientBrush FontBGPictureBoxBrush = new LinearGradientBrush(
+			LinearGradientBrush gradientBrush = new LinearGradientBrush(
 				rect, startColor, endColor, LinearGradientMode.Vertical);
-			g.FillPath(FontBGPictureBoxBrush, path);
-			FontBGPictureBoxBrush.Dispose();
+			g.FillPath(gradientBrush, path);
+			gradientBrush.Dispose();
 			path.Dispose();
 
 			StringFormat fmt = new StringFormat();
